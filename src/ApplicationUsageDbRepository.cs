@@ -77,12 +77,12 @@ namespace AM.Reporting.AppUsage.Client.Repository
         {
             // Creates the db folder under the local path on first use, so SQLite can create the
             // file inside it.
-            string localPath = string.Format("{0}\\db", Registry.GetLocalPath());
+            string localPath = Path.Combine(Registry.GetLocalPath(), "db");
             if (!Directory.Exists(localPath))
             {
                 Directory.CreateDirectory(localPath);
             }
-            return localPath + @"\" + FileName;
+            return Path.Combine(localPath, FileName);
         }
     }
 }

@@ -74,10 +74,12 @@ namespace AM.Reporting.AppUsage.Client.Tests
         [Fact]
         public async Task DbRepositoryReturnsTheOldestRecordsFirst()
         {
-            UseFreshLocalPath();
+            string localPath = UseFreshLocalPath();
             IAppUsageRepository repository = new ApplicationUsageDbRepository();
             repository.Add(Record("ten", 10));
             await repository.AddRange(new[] { Record("eight", 8), Record("eleven", 11), Record("nine", 9) });
+
+            Assert.True(File.Exists(Path.Combine(localPath, "db", "ApplicationUsage.db")));
 
             IAppUsageRepository reader = new ApplicationUsageDbRepository();
             List<AppUsageDbModel> oldest = reader.GetOldestRecords(3);
