@@ -52,6 +52,7 @@ namespace AM.Reporting.AppUsage.Client.Tests
                 Console.SetOut(original);
             }
 
+            string printed = output.ToString();
             int position = 0;
             foreach (AppUsageDbModel record in records)
             {
@@ -64,7 +65,7 @@ namespace AM.Reporting.AppUsage.Client.Tests
                     "Process Commandline: " + record.Command
                 })
                 {
-                    position = output.ToString().IndexOf(line, position, StringComparison.Ordinal);
+                    position = printed.IndexOf(line, position, StringComparison.Ordinal);
                     Assert.True(position >= 0, line);
                 }
             }
