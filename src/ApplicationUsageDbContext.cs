@@ -16,7 +16,7 @@ namespace AM.Reporting.AppUsage.Client.Repository
 
         /// <summary>
         /// Runs on each new context, so every context opens its own connection to the file given at
-        /// construction.
+        /// construction and disposes it with itself.
         /// </summary>
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
@@ -25,7 +25,7 @@ namespace AM.Reporting.AppUsage.Client.Repository
             SqliteConnectionStringBuilder connectionStringBuilder = new SqliteConnectionStringBuilder { DataSource = _pathToDb };
             SqliteConnection connection = new SqliteConnection(connectionStringBuilder.ToString());
 
-            optionsBuilder.UseSqlite(connection);
+            optionsBuilder.UseSqlite(connection, contextOwnsConnection: true);
         }
     }
 }

@@ -1,5 +1,6 @@
 using AM.Reporting.AppUsage.Client.Repository;
 using AM.Reporting.AppUsage.Types.Client;
+using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -86,6 +87,14 @@ namespace AM.Reporting.AppUsage.Client.Tests
             List<AppUsageDbModel> oldest = reader.GetOldestRecords(3);
             Assert.Equal(new[] { "eight", "nine", "ten" }, oldest.Select(r => r.ProcessName));
             Assert.Empty(reader.GetOldestRecords(0));
+
+            // Each call's context must dispose the connection it opened.
+            bool disposed = false;
+            using (ApplicationUsageDbContext context = new ApplicationUsageDbContext(Path.Combine(localPath, "db", "ApplicationUsage.db")))
+            {
+                context.Database.GetDbConnection().Disposed += (sender, e) => disposed = true;
+            }
+            Assert.True(disposed);
         }
 
         [Fact]
