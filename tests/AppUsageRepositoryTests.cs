@@ -81,7 +81,8 @@ namespace AM.Reporting.AppUsage.Client.Tests
             repository.Add(Record("ten", 10));
             await repository.AddRange(new[] { Record("eight", 8), Record("eleven", 11), Record("nine", 9) });
 
-            Assert.True(File.Exists(Path.Combine(localPath, "db", "ApplicationUsage.db")));
+            string dbPath = Path.Combine(localPath, "db", "ApplicationUsage.db");
+            Assert.True(File.Exists(dbPath));
 
             IAppUsageRepository reader = new ApplicationUsageDbRepository();
             List<AppUsageDbModel> oldest = reader.GetOldestRecords(3);
@@ -90,7 +91,7 @@ namespace AM.Reporting.AppUsage.Client.Tests
 
             // Each call's context must dispose the connection it opened.
             bool disposed = false;
-            using (ApplicationUsageDbContext context = new ApplicationUsageDbContext(Path.Combine(localPath, "db", "ApplicationUsage.db")))
+            using (ApplicationUsageDbContext context = new ApplicationUsageDbContext(dbPath))
             {
                 context.Database.GetDbConnection().Disposed += (sender, e) => disposed = true;
             }
