@@ -77,12 +77,12 @@ namespace AM.Reporting.AppUsage.Client.Repository
         {
             // Creates the db folder under the local path on first use, so SQLite can create the
             // file inside it.
-            string localPath = Path.Combine(Registry.GetLocalPath(), "db");
-            if (!Directory.Exists(localPath))
+            string dbFolderPath = Path.Combine(Registry.GetLocalPath(), "db");
+            if (!Directory.Exists(dbFolderPath))
             {
-                Directory.CreateDirectory(localPath);
+                Directory.CreateDirectory(dbFolderPath);
             }
-            return Path.Combine(localPath, FileName);
+            return Path.Combine(dbFolderPath, FileName);
         }
     }
 }
